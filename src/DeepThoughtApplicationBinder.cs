@@ -3,6 +3,20 @@ using UnityEngine;
 
 public class DeepThoughtApplicationBinder : MonoBehaviour 
 {
+	void Awake()
+	{
+		BindApplicationNeurons();
+	}
+
+	/// <summary>
+	/// Runs once every object of the scene is awake: builds the tree from config.xml and
+	/// initialises it.
+	/// </summary>
+	void Start()
+	{
+		XMLLoader.Load(null, "config.xml").onMessage(new Neuron(null, new CreationParameters(Neuron.INITIALISE_STRING)), null);
+	}
+
     /// <summary>
     /// Core neurons are registered before the application facades.
     /// </summary>
@@ -14,6 +28,11 @@ public class DeepThoughtApplicationBinder : MonoBehaviour
         NeuronFactoryStore.add<StatisticsFacade>("StatisticsFacade");
         NeuronFactoryStore.add<AchievementsFacade>("AchievementsFacade");
         NeuronFactoryStore.add<UserAccountFacade>("UserAccountFacade");
+        NeuronFactoryStore.add<LevelDataFacade>("LevelDataFacade");
+        NeuronFactoryStore.add<PlayerDataFacade>("PlayerDataFacade");
+        NeuronFactoryStore.add<NinjagoUserAccountFacade>("NinjagoUserAccountFacade");
+        NeuronFactoryStore.add<AudioFacade>("AudioFacade");
+        NeuronFactoryStore.add<FlowFacade>("FlowFacade");
         if(Debug.isDebugBuild) Debug.Log ("BrivaVik Neurons added to Neuron Factory");
     }
 

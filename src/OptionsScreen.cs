@@ -47,12 +47,14 @@ public class OptionsScreen : MonoBehaviour
 	private void OnMusicToggle()
 	{
 		PlayerDataFacade facade = Facades<PlayerDataFacade>.Instance;
+		facade.MusicOn = !facade.MusicOn;
 		noMusicIcon._object.visible = !facade.MusicOn;
 	}
 
 	private void OnSfxToggle()
 	{
 		PlayerDataFacade facade = Facades<PlayerDataFacade>.Instance;
+		facade.SfxOn = !facade.SfxOn;
 		noSfxIcon._object.visible = !facade.SfxOn;
 	}
 

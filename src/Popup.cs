@@ -23,6 +23,8 @@ public class Popup : MonoBehaviour
 			title._object.guiText = string.Empty;
 			return;
 		}
+		message._object.guiText = config.message;
+		title._object.guiText = config.title;
 		Facades<AudioFacade>.Instance.PlaySound("message_popup", 1f);
 	}
 	 	

@@ -43,6 +43,7 @@ public class ResultsScreen : MonoBehaviour
 		{
 			PlayerPrefs.SetInt(RECORD_SAVE_KEY, LevelController.Instance.numEnemiesKilled);
 		}
+		StartCoroutine(SaveGame());
 		// UPDATE TEXT
 		UpdateText(0);
 		

@@ -1,0 +1,11 @@
+public enum EElement
+{
+	TURTLE_R,
+	TURTLE_L,
+	TURTLE_D,
+	TURTLE_M,
+	TURTLE_GOLD,
+	SENSEI,
+	SPLINTER,
+	ENEMY
+}
