@@ -120,9 +120,12 @@ public static class Scenes
 		Object.DontDestroyOnLoad(root);
 		root.AddComponent<DeepThoughtApplicationBinder>();
 		root.AddComponent<LevelLoader>();
-		var bar = root.AddComponent<LoadingBarGUITexture>();
+		var loadingBar = new GameObject("LoadingBar");
+		loadingBar.SetActive(false);
+		var bar = loadingBar.AddComponent<LoadingBarGUITexture>();
 		bar.initialWidth = 1024f;
 		bar.initialHeight = 768f;
+		loadingBar.SetActive(true);
 
 		var menu = Dock<MainMenu>("MainMenu");
 		menu.boxes = new LevelBox[6];

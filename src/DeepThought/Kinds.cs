@@ -1,6 +1,7 @@
+// Neuron kinds that only the binder names, and stand-ins for the sign-in, statistics,
+// achievements, ad and analytics services, which are not rebuilt.
 namespace DeepThought
 {
-	// Neuron kinds that config.xml may name; this game's tree uses none of their behaviour.
 
 	public class EncryptedNeuron : Neuron { public EncryptedNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
 	public class TimelineNeuron : Neuron { public TimelineNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
@@ -11,8 +12,6 @@ namespace DeepThought
 	public class VectorNeuron : Neuron { public VectorNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
 	public class TransformNeuron : Neuron { public TransformNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
 	public class SignalProcessorNeuron : Neuron { public SignalProcessorNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
-
-	// Stand-ins for the sign-in, statistics, achievements and ad services, which are not rebuilt.
 
 	public class LEGOIDFacade : Neuron { public LEGOIDFacade(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
 	public class StatisticsFacade : Neuron { public StatisticsFacade(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
@@ -40,9 +39,6 @@ namespace DeepThought
 
 namespace DtUplink
 {
-	/// <summary>
-	/// Stand-in for the link to the analytics server, which is not rebuilt.
-	/// </summary>
 	public class UplinkFacade : DeepThought.Neuron
 	{
 		public UplinkFacade(DeepThought.Neuron parent, DeepThought.CreationParameters parameters) : base(parent, parameters) {}

@@ -44,7 +44,6 @@ namespace UnityEngine
 			r.Step();
 			return r.handle;
 		}
-		public void StopAllCoroutines() { Engine.routines.RemoveAll(r => ReferenceEquals(r.b, this)); }
 	}
 
 	public class YieldInstruction {}
@@ -93,7 +92,7 @@ namespace UnityEngine
 		public void Emit(int count) { particleCount += count; }
 	}
 
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum RigidbodyInterpolation { None, Interpolate }
 
 	public sealed class Rigidbody : Component
 	{

@@ -188,7 +188,6 @@ namespace UnityEngine
 					b.isOn = false;
 					Call(b, "OnDisable");
 				}
-				if (b.awoken) Call(b, "OnDestroy");
 				behaviours.Remove(b);
 			}
 			c.destroyed = true;

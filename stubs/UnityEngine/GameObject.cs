@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		internal bool asset, keep;
 
-		public GameObject() : this("New Game Object") {}
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -95,7 +94,6 @@ namespace UnityEngine
 			get { return euler; }
 			set { euler = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z)); }
 		}
-		public Quaternion rotation { get { return Quaternion.Euler(euler); } set { eulerAngles = value.eulerAngles; } }
 
 		static float Wrap(float a) { a %= 360; return a < 0 ? a + 360 : a; }
 
@@ -119,8 +117,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string name)
 		{

@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
@@ -32,7 +31,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static HashSet<string> held = Keys(), was = Keys(), down = Keys(), up = Keys();
+		internal static HashSet<string> held = Keys(), was = Keys(), down = Keys();
 		internal static bool mouse, mouseWas, mouseDown, mouseUp;
 
 		static HashSet<string> Keys() { return new HashSet<string>(StringComparer.OrdinalIgnoreCase); }
@@ -40,7 +39,6 @@ namespace UnityEngine
 		internal static void Tick()
 		{
 			down = Keys(); down.UnionWith(held); down.ExceptWith(was);
-			up = Keys(); up.UnionWith(was); up.ExceptWith(held);
 			was = Keys(); was.UnionWith(held);
 			mouseDown = mouse && !mouseWas;
 			mouseUp = !mouse && mouseWas;
@@ -49,7 +47,7 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
-			held.Clear(); was.Clear(); down.Clear(); up.Clear();
+			held.Clear(); was.Clear(); down.Clear();
 			mouse = mouseWas = mouseDown = mouseUp = false;
 			mousePosition = Vector3.zero;
 		}
@@ -60,7 +58,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 		public static bool GetKey(string name) { return held.Contains(name); }
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
-		public static bool GetKeyUp(string name) { return up.Contains(name); }
 	}
 
 	public static class Screen
@@ -116,8 +113,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { Debug.Log("PlayerPrefs.Save"); }
 	}
 
