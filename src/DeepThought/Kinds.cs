@@ -2,7 +2,6 @@
 // achievements, ad and analytics services, which are not rebuilt.
 namespace DeepThought
 {
-
 	public class EncryptedNeuron : Neuron { public EncryptedNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
 	public class TimelineNeuron : Neuron { public TimelineNeuron(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
 	public class Synapse : Neuron { public Synapse(Neuron parent, CreationParameters parameters) : base(parent, parameters) {} }
