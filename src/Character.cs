@@ -3,7 +3,7 @@ using UnityEngine;
 public class Character : MonoBehaviour
 {
 	public const int MAX_HITPOINTS = 5;
-	public const float REACH = 2f;
+	const float REACH = 2f;
 	const float SPEED = 5f;
 	const float JUMP_SPEED = 8f;
 	const float GRAVITY = 20f;

@@ -156,7 +156,7 @@ public class GameTests : GameTest
 	}
 
 	[Fact]
-	public void FourTurtlesMakeSplinterAndTheBellMakesGold()
+	public void FourElementsAndTheBellTransformThePlayer()
 	{
 		InGame();
 		var player = Level.player;
