@@ -39,15 +39,15 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			var r = new Engine.Routine { b = this, e = routine, handle = new Coroutine() };
+			var r = new Engine.Routine { b = this, e = routine };
 			Engine.routines.Add(r);
 			r.Step();
-			return r.handle;
+			return new Coroutine();
 		}
 	}
 
 	public class YieldInstruction {}
-	public sealed class Coroutine : YieldInstruction { internal bool done; }
+	public sealed class Coroutine : YieldInstruction {}
 	public sealed class WaitForEndOfFrame : YieldInstruction {}
 	public sealed class WaitForSeconds : YieldInstruction
 	{

@@ -15,7 +15,6 @@ namespace UnityEngine
 		{
 			internal MonoBehaviour b;
 			internal IEnumerator e;
-			internal Coroutine handle;
 			object wait;
 			int frame;
 			double until;
@@ -24,8 +23,7 @@ namespace UnityEngine
 			{
 				if (wait is WaitForEndOfFrame) return endOfFrame;
 				var op = wait as AsyncOperation;
-				var c = wait as Coroutine;
-				return !endOfFrame && (op != null ? op.isDone : c != null ? c.done : Time.frameCount > frame && Time.t >= until);
+				return !endOfFrame && (op != null ? op.isDone : Time.frameCount > frame && Time.t >= until);
 			}
 
 			internal void Step()
@@ -34,14 +32,11 @@ namespace UnityEngine
 				try { more = e.MoveNext(); }
 				catch { routines.Remove(this); throw; }
 				if (!more) {
-					handle.done = true;
 					routines.Remove(this);
 					return;
 				}
 				wait = e.Current;
 				frame = Time.frameCount;
-				var nested = wait as IEnumerator;
-				if (nested != null) wait = b.StartCoroutine(nested);
 				var w = wait as WaitForSeconds;
 				until = w != null ? Time.After(w.seconds) : 0;
 			}
@@ -131,8 +126,7 @@ namespace UnityEngine
 				bool fits = hasArg && (arg == null ? !type.IsValueType : type.IsInstanceOfType(arg));
 				args = new[] { fits ? arg : p.HasDefaultValue ? p.DefaultValue : type.IsValueType ? Activator.CreateInstance(type) : null };
 			}
-			var routine = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null) as IEnumerator;
-			if (routine != null) ((MonoBehaviour)target).StartCoroutine(routine);
+			m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 
 		internal static void Refresh(GameObject go)
