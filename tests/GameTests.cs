@@ -18,6 +18,8 @@ public class GameTests : GameTest
 		Assert.Contains("Application.ExternalCall SetBuildNumber(86)", Log);
 		Assert.Equal("MainMenu", Location);
 		foreach (var dock in new[] { "MainMenu", "Stats" }) Assert.True(Gui(dock).active, dock);
+		Assert.Equal("0", Text("Stats/totalScore"));
+		Assert.Equal("0:00:00", Text("Stats/totalPlayTime"));
 		foreach (var dock in new[] { "Options", "Leaderboard", "LoadingScreen", "Game", "Pause", "popup", "Results" }) Assert.False(Gui(dock).active, dock);
 	}
 

@@ -28,6 +28,7 @@ public class FlowFacade : Neuron
 			foreach (var dock in startDocks) {
 				GetDock(dock).SetActive(true);
 				GetDock(dock).SendMessage("OnScreenActivated");
+				GetDock(dock).SendMessage("OnLocationChange", new string[] { CurrentLocation, string.Empty });
 			}
 		}
 	}
