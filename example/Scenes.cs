@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the game's scenes and assets hold: the resources, the GUI root kept across scenes, and
-/// the scenes "Main" and "level1". Also the input that the host's commands give.
+/// the scenes "Main" and "level1" to "level6". Also the input that the host's commands give.
 /// </summary>
 public static class Scenes
 {
@@ -50,9 +50,12 @@ public static class Scenes
 		Engine.AddResource(Character.GetCharacterResourcePath(EElement.ENEMY), NewCharacter("ENEMY", EElement.ENEMY, false, 1, 1, 10));
 		boss = NewCharacter("Boss", EElement.ENEMY, false, 3, 5, 50);
 		Engine.AddResource("PizzaSlice", Engine.Prefab("PizzaSlice").AddComponent<PizzaSlice>().gameObject);
-		Engine.AddResource("LevelControllers/LevelController_1", NewLevelController());
 		Engine.AddScene("Main", delegate {});
-		Engine.AddScene("level1", BuildLevel1);
+		for (int n = 1; n <= 6; n++) {
+			int level = n;
+			Engine.AddResource("LevelControllers/LevelController_" + level, NewLevelController(level));
+			Engine.AddScene("level" + level, delegate { BuildLevel(level); });
+		}
 		BuildRoot();
 	}
 
@@ -67,9 +70,9 @@ public static class Scenes
 		return character.gameObject;
 	}
 
-	static GameObject NewLevelController()
+	static GameObject NewLevelController(int number)
 	{
-		var level = Engine.Prefab("LevelController_1").AddComponent<LevelController>();
+		var level = Engine.Prefab("LevelController_" + number).AddComponent<LevelController>();
 		level.enemies = new EElement[] { EElement.ENEMY };
 		level.introSound = "gold_bell_appears";
 		level.introCamHumpAmount = 3f;
@@ -86,7 +89,7 @@ public static class Scenes
 		return level.gameObject;
 	}
 
-	static void BuildLevel1()
+	static void BuildLevel(int number)
 	{
 		Place("PlayerRespawn", 0f, 0f).AddComponent<CharacterSpawner>();
 		Place("BossSpawner_Upper", 14f, -4f).AddComponent<Spawner>().prefab = boss;
@@ -104,7 +107,7 @@ public static class Scenes
 		emitter.tag = "Environment Emitter";
 		emitter.AddComponent<ParticleSystem>();
 		emitter.AddComponent<EnvironmentEmitterTrigger>().particlesToEmit = 20;
-		Object.Instantiate(Resources.Load("LevelControllers/LevelController_1"));
+		Object.Instantiate(Resources.Load("LevelControllers/LevelController_" + number));
 	}
 
 	static GameObject Place(string name, float x, float y)

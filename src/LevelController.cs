@@ -267,7 +267,7 @@ public class LevelController : MonoBehaviour
 		}
 
 		// pause game
-		if (state == EState.GAME && Keys.pause) {
+		if (!QUICKSTART && state == EState.GAME && Keys.pause) {
 			Facades<FlowFacade>.Instance.FollowLink("Pause");
 		}
 

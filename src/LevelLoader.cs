@@ -13,7 +13,6 @@ public class LevelLoader : MonoBehaviour {
 	}
 		
 	public void LoadLevel(UpdateLoadingProgress opFn, int levelNumber = -1) {
-		levelNumber = 1;
 		StartCoroutine(LoadLevel(opFn, "level" + levelNumber));
 	}
 	
@@ -41,7 +40,7 @@ public class LevelLoader : MonoBehaviour {
 		// coexist.
 		DestroyImmediate(LevelController.Instance.gameObject);
 		
-		ResourceLoader.Instantiate("LevelControllers/LevelController_"+levelToLoad);
+		ResourceLoader.Instantiate("LevelControllers/LevelController_"+loadedLevelNumber);
 				
 		LevelController.Instance.doSkipIntro = true;
 	}

@@ -66,9 +66,9 @@ public class LoadingBarGUITexture : MonoBehaviour {
 		barRect = new Rect(_initialX,Screen.height*0.9f,width,height);
 		barRect.x += Screen.width/2f;
 		
-		// The cover moves right by progress times the unscaled bar width. Progress 0.5 gives
-		// 127.46.
-		barCoverRect = new Rect(_initialX + _lastProgress*barTextureRect.width,Screen.height*0.9f,width,height);
+		// The cover moves right by progress times the scaled bar width. Progress 0.5 at the
+		// authoring size gives 127.46.
+		barCoverRect = new Rect(_initialX + _lastProgress*width,Screen.height*0.9f,width,height);
 		barCoverRect.x += Screen.width/2f;
 	}
 	

@@ -40,6 +40,9 @@ public class GameTests : GameTest
 		Engine.SetKey("c", false);
 		Assert.Equal("LoadingScreen", Location);
 		Assert.Equal(2, LevelLoader.Instance.levelToLoad);
+		Run(1.6f);
+		Assert.Contains("Loaded scene level2", Log);
+		Assert.Equal(2, LevelLoader.Instance.loadedLevelNumber);
 	}
 
 	[Fact]
@@ -96,7 +99,6 @@ public class GameTests : GameTest
 	{
 		InGame();
 		var old = Level;
-		LevelLoader.Instance.levelToLoad = 1;
 		LevelLoader.Instance.Restart();
 		Assert.False(old);
 		Assert.True(Level);
