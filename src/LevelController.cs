@@ -397,7 +397,7 @@ public class LevelController : MonoBehaviour
             HUD.Instance.ShowTopBar();
         }
 		
-		camera.targetDistanceFromTarget = TIMEOUT_FLASH_TIME;
+		camera.targetDistanceFromTarget = 10;
 	}
 	
 	private void SpawnEnemy()
@@ -592,7 +592,7 @@ public class LevelController : MonoBehaviour
 		
 		Invoke_TimeScaleIndependent(delegate {
 			camera.target = player.transform;
-			camera.targetDistanceFromTarget = TIMEOUT_FLASH_TIME;
+			camera.targetDistanceFromTarget = 10;
 			camera.followEase = 0.15f;
 			player.controller.isLocked = false;
 		}, slowTime);
@@ -677,7 +677,7 @@ public class LevelController : MonoBehaviour
 			_isTransformCam = value;
 			// Transform view: closer camera and 0.2 time scale; turning it off restores distance
 			// 10, offset 1.5 and normal speed.
-			camera.targetDistanceFromTarget = value ? 5 : TIMEOUT_FLASH_TIME;
+			camera.targetDistanceFromTarget = value ? 5 : 10;
 			camera.targetEulerAngles = value ? CamController.SLOW_MO_EULER_ANGLES : CamController.REGULAR_EULER_ANGLES;
 			camera.yOffset = value ? 0f : 1.5f;
 			setTimeScale(_isTransformCam ? 0.2f : 1f);
