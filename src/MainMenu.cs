@@ -130,9 +130,7 @@ public class MainMenu : MonoBehaviour
 		if(Facades<FlowFacade>.Instance == null || Facades<FlowFacade>.Instance.CurrentLocation != "MainMenu")
 			return;
 						
-		// The tolerance reuses EASE_TIME_FAST, so easing stops once within 0.1 units of the
-		// target.
-		if(Mathf.Abs(boxContainer.gameObject.transform.position.x - boxContainerTarget.x) > EASE_TIME_FAST)
+		if(Mathf.Abs(boxContainer.gameObject.transform.position.x - boxContainerTarget.x) > 0.1f)
 		{
 			boxContainer.gameObject.transform.position = Vector3.SmoothDamp(
 			boxContainer.gameObject.transform.position, boxContainerTarget, ref boxContainerVel, easeTime);
@@ -172,7 +170,7 @@ public class MainMenu : MonoBehaviour
 			// 0.6.
 			float dist = Mathf.Abs(box.guiObject.gameObject.transform.position.x);
 			float new_scale = Mathf.Lerp(MAX_SCALE, MIN_SCALE, Mathf.Clamp01(2*dist/box.spacing));
-			float z = dist * EASE_TIME_FAST;
+			float z = dist * 0.1f;
 			//if selected level is not this box.
 			if(selectedLevel != box.levelNumber)
 			{
